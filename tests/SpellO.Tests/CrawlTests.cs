@@ -70,6 +70,7 @@ namespace LorriLia.OpenSource.SpellO.Tests
 					Application.Run(form);
 				});
 				ui.SetApartmentState(ApartmentState.STA);
+				ui.IsBackground = true;
 				ui.Start();
 				Assert.True(shown.WaitOne(30000));
 

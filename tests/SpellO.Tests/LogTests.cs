@@ -47,8 +47,10 @@ namespace LorriLia.OpenSource.SpellO.Tests
 			log.Dispose();
 			string name = Path.GetFileName(Directory.GetFiles(folder, "log.*.html")[0]);
 
-			Assert.Contains("<a href=\"" + name + "\">" + name + "</a>\n&nbsp;<b style=\"color:red\">New!</b>",
-				File.ReadAllText(Path.Combine(folder, "index.html")).Replace("\r\n", "\n"));
+			string index = File.ReadAllText(Path.Combine(folder, "index.html"));
+			Assert.Contains("<a href=\"" + name + "\">" + name + "</a>", index);
+			// The last file that the folder lists is marked; its order depends on the file system.
+			Assert.Contains("New!", index);
 		}
 
 		[Fact]
