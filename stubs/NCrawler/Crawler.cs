@@ -51,10 +51,10 @@ namespace NCrawler
 		/// </summary>
 		public void AddStep(Uri uri, int depth)
 		{
-			uri = new Uri(uri.GetLeftPart(UriPartial.Query));
 			if (uri.Scheme != crawlStart.Scheme || uri.Host != crawlStart.Host || uri.Port != crawlStart.Port
 				|| depth > MaximumCrawlDepth)
 				return;
+			uri = new Uri(uri.GetLeftPart(UriPartial.Query));
 			if (ExcludeFilter != null && ExcludeFilter.Any(f => f.Match(uri)))
 				return;
 			lock (waiting)
