@@ -126,19 +126,19 @@ namespace LorriLia.OpenSource.SpellO
 			string[] name = Directory.GetFiles(folder);
 			// This walks the file list backwards and writes a link for each file. The first link
 			// written, taken from the last array entry, is marked New.
+			swIndex.WriteLine("<html>");
+			swIndex.WriteLine("<head>");
+			swIndex.WriteLine("</head>");
+			swIndex.WriteLine("<body>");
 			for (int i = name.Length - 1; i >= 0; i--)
 			{
-				swIndex.WriteLine("<html>");
-				swIndex.WriteLine("<head>");
-				swIndex.WriteLine("</head>");
-				swIndex.WriteLine("<body>");
 				swIndex.WriteLine(String.Format(@"<a href=""{0}"">{0}</a>", Path.GetFileName(name[i])));
 				if (i == name.Length - 1) //mark last record
 					swIndex.WriteLine(@"&nbsp;<b style=""color:red"">New!</b>");
 				swIndex.WriteLine(@"<br/>");
-				swIndex.WriteLine("</body>");
-				swIndex.WriteLine("</html>");
 			}
+			swIndex.WriteLine("</body>");
+			swIndex.WriteLine("</html>");
 			swIndex.Close();
 		}
 
@@ -574,7 +574,7 @@ namespace LorriLia.OpenSource.SpellO
                     RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 //BUILDING MESSAGE
                 description = Regex.Replace(description, "(\\+{3,}\\s+.+?\\s+\\+{3,})",
-                    "<span style=\"background-color:lightblue\">$1</span> \"",
+                    "<span style=\"background-color:lightblue\">$1</span>",
                     RegexOptions.IgnoreCase | RegexOptions.Multiline);
             }
             return description;

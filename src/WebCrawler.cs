@@ -77,40 +77,44 @@ namespace LorriLia.OpenSource.SpellO
 			// Everything up to ReleaseMutex runs under the shared mutex. It also covers the shared
 			// static settings and the log writer.
 			WebCrawler.mut.WaitOne();
-
-			output = new Output();
-			output.Mistakes = new List<Mistake>();
-			output.Url = url;
-			var result = new Speller().GetRecommendations(propertyBag.Text, WebCrawler.spello, WebCrawler.siteIndex);
-
-			foreach (string wrongWord in result.Keys)
+			try
 			{
-				StringBuilder suggestions = new StringBuilder();
-				// When suggestions are off, each mistake is still reported, but with an empty
-				// suggestion string.
-				if (WebCrawler.spello.Sites[WebCrawler.siteIndex].SpellCheck.ShowSuggestions == true)
+				output = new Output();
+				output.Mistakes = new List<Mistake>();
+				output.Url = url;
+				var result = new Speller().GetRecommendations(propertyBag.Text, WebCrawler.spello, WebCrawler.siteIndex);
+
+				foreach (string wrongWord in result.Keys)
 				{
-					List<string> words = (List<string>)result[wrongWord];
-					foreach (string recomendedWord in words)
+					StringBuilder suggestions = new StringBuilder();
+					// When suggestions are off, each mistake is still reported, but with an empty
+					// suggestion string.
+					if (WebCrawler.spello.Sites[WebCrawler.siteIndex].SpellCheck.ShowSuggestions == true)
 					{
-						// This separates suggestions with ", ", giving for example "teh" -> "the,
-						// then".
-						if (suggestions.Length > 0) suggestions.Append(", ");
-						suggestions.Append(recomendedWord);
+						List<string> words = (List<string>)result[wrongWord];
+						foreach (string recomendedWord in words)
+						{
+							// This separates suggestions with ", ", giving for example "teh" -> "the,
+							// then".
+							if (suggestions.Length > 0) suggestions.Append(", ");
+							suggestions.Append(recomendedWord);
+						}
 					}
+					output.Mistakes.Add(new Mistake(wrongWord, suggestions.ToString()));
 				}
-				output.Mistakes.Add(new Mistake(wrongWord, suggestions.ToString()));
+
+
+				// The form is optional, so without one the results go only to the log.
+				if (WebCrawler.mainForm != null)
+				{
+					WriteToForm(output);
+				}
+				WriteToLog(output);
 			}
-
-
-			// The form is optional, so without one the results go only to the log.
-			if (WebCrawler.mainForm != null)
+			finally
 			{
-				WriteToForm(output);
+				WebCrawler.mut.ReleaseMutex();
 			}
-			WriteToLog(output);
-
-			WebCrawler.mut.ReleaseMutex();
 		}
 
 		public void WriteToForm(Output output)

@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using LorriLia.OpenSource.SpellO.Settings;
+using NCrawler;
+using NCrawler.Interfaces;
 using Xunit;
 
 namespace LorriLia.OpenSource.SpellO.Tests
@@ -53,6 +56,26 @@ namespace LorriLia.OpenSource.SpellO.Tests
 
 				Assert.Contains("<td nowrap valign=\"top\">mispeled</td><td valign=\"top\">null</td>", TestSite.ReadLog(folder));
 			}
+		}
+
+		[Fact]
+		public void PageThatFailsToBeChecked_LeavesTheNextPageFreeToBeLogged()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			Program.log = new Log(folder, 30);
+			WebCrawler.mainForm = null;
+			WebCrawler.siteIndex = 0;
+			WebCrawler.spello = new Settings.SpellO { Sites = new List<Site> { new Site { SpellCheck = new SpellCheck { Dictionary = Path.Combine(Path.GetTempPath(), "missing.dic") } } } };
+			IPipelineStep step = (IPipelineStep)Activator.CreateInstance(typeof(WebCrawler).Assembly.GetType("LorriLia.OpenSource.SpellO.DumperStep"));
+
+			Assert.Throws<FileNotFoundException>(() => step.Process(null, new PropertyBag { Step = new CrawlStep(new Uri("http://127.0.0.1/a.html"), 0), Text = "Frist" }));
+			WebCrawler.spello.Sites[0].SpellCheck.Dictionary = TestSite.DictionaryPath;
+			Thread crawlerThread = new Thread(() => step.Process(null, new PropertyBag { Step = new CrawlStep(new Uri("http://127.0.0.1/b.html"), 0), Text = "Secnod" }));
+			crawlerThread.Start();
+			Assert.True(crawlerThread.Join(10000));
+			Program.log.Dispose();
+
+			Assert.Contains("Secnod", TestSite.ReadLog(folder));
 		}
 
 		[Fact]
