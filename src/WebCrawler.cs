@@ -50,12 +50,12 @@ namespace LorriLia.OpenSource.SpellO
 
 			// This is assigned to ExcludeFilter, so any address matching the pattern is skipped,
 			// ignoring case.
-			IFilter[] includeFilters = { (RegexFilter)new Regex(regexUrls, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant) };
+			IFilter[] excludeFilters = { (RegexFilter)new Regex(regexUrls, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant) };
 			Crawler c = new Crawler(new Uri(spello.Sites[siteIndex].BaseUri), new NCrawler.HtmlProcessor.HtmlDocumentProcessor(), new DumperStep())
 			{
 				MaximumThreadCount = spello.Sites[siteIndex].Crawler.ThreadCount,
 				MaximumCrawlDepth = spello.Sites[siteIndex].Crawler.MaxCrawlDepth,
-				ExcludeFilter = includeFilters,
+				ExcludeFilter = excludeFilters,
 			};
 
 
